@@ -1,0 +1,13 @@
+/// <summary>
+/// Serializable snapshot so JsonUtility can write the two scores.
+/// </summary>
+[System.Serializable]
+public class HighscoreData
+{
+    public float latestScore;
+    public float highscore;
+    public HighscoreData(Highscore highscore){
+        latestScore = highscore.latestScore;
+        this.highscore = highscore.highscore;
+    }
+}
