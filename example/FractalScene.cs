@@ -13,7 +13,7 @@ using UnityEngine.UI;
 
 public class FractalScene
 {
-    static readonly string[] actions = { "MoveVertical", "MoveHorizontal", "Zoom", "Quality", "Menu", "ToggleUI", "Screenshot", "OIOIOI", "Drag", "Blur" };
+    static readonly string[] actions = Array.ConvertAll(typeof(InputMaster.CameraMovementActions).GetFields(), f => f.Name);
     static readonly string[] gradient = { "rx2", "ry1", "ry2", "ry3", "gx2", "gy1", "gy2", "gy3", "bx2", "by1", "by2", "by3" };
     static readonly string[] segmentNames = { "r12", "r23", "g12", "g23", "b12", "b23" };
 
