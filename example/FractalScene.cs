@@ -151,7 +151,7 @@ public class FractalScene
 
     static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);
 
-    static string Text(GameObject gameObject) => gameObject.GetComponent<TextMeshProUGUI>().text;
+    public static string Text(GameObject gameObject) => gameObject.GetComponent<TextMeshProUGUI>().text;
 
     public string Show()
     {

@@ -27,8 +27,6 @@ public class FractalTests : IDisposable
 
     public void Dispose() => Directory.Delete(dataPath, true);
 
-    string Text(GameObject gameObject) => gameObject.GetComponent<TMPro.TextMeshProUGUI>().text;
-
     [Fact]
     public void Pan_moves_by_input_times_speed_and_frame_time_over_zoom()
     {
@@ -49,7 +47,7 @@ public class FractalTests : IDisposable
         Assert.Equal(1, MoveCamera.x + 300 / (MoveCamera.zoom * 3000), 4);
         Assert.Equal(-1, MoveCamera.y - 300 / (MoveCamera.zoom * 3000), 4);
         scene.Frame("Zoom=16");
-        Assert.Equal("9", Text(scene.moveCamera.ZoomText));
+        Assert.Equal("9", FractalScene.Text(scene.moveCamera.ZoomText));
     }
 
     [Fact]
@@ -69,7 +67,7 @@ public class FractalTests : IDisposable
     {
         scene.Frame("Quality=10");
         Assert.Equal(310, MoveCamera.maxIter);
-        Assert.Equal("310", Text(scene.moveCamera.MaxIter));
+        Assert.Equal("310", FractalScene.Text(scene.moveCamera.MaxIter));
     }
 
     [Fact]
@@ -84,7 +82,7 @@ public class FractalTests : IDisposable
         int held = MoveCamera.maxIter;
         scene.Frame("Quality=10");
         Assert.Equal(held, MoveCamera.maxIter);
-        Assert.Equal("40", Text(scene.moveCamera.FPS));
+        Assert.Equal("40", FractalScene.Text(scene.moveCamera.FPS));
     }
 
     [Fact]
