@@ -194,7 +194,7 @@ public class MoveCamera : MonoBehaviour
         }
         UICanvas.GetComponent<Canvas>().enabled = UIOn;
 
-        if (screenshot.IsPressed()){
+        if (screenshot.WasPressedThisFrame()){
             rayTracingMaster.SaveImage();
         }
 

@@ -185,6 +185,8 @@ public class FractalTests : IDisposable
     [Fact]
     public void Score_texts_show_the_saved_scores_with_two_decimals()
     {
+        Assert.Equal("0.00", scene.currentScore.text);
+        Assert.Equal("0.00", scene.highscore.text);
         File.WriteAllText(dataPath + "/Highscore.dat", "{\"latestScore\":3.5,\"highscore\":12}");
         var saved = new FractalScene();
         Assert.Equal("3.50", saved.currentScore.text);
