@@ -7,7 +7,7 @@ public class SetCurrentScoreText : MonoBehaviour
     {
         // Pads the rounded score to two decimals, so 3 becomes "3.00" and 3.5 becomes "3.50". The
         // split relies on "." as the decimal mark.
-        string str = (System.Math.Round((double)(SaveLoadHighscore.LoadData("/Highscore.dat")?.latestScore ?? 0f), 2)).ToString();
+        string str = (System.Math.Round(SaveLoadHighscore.LoadData("/Highscore.dat")?.latestScore ?? 0f, 2)).ToString();
         if (str.Split(new[]{"."},System.StringSplitOptions.None).Length == 1){
             str = str + ".00";
         }
