@@ -79,8 +79,7 @@ public class ColourChanger : MonoBehaviour
         rayTracingMaster.by3 = by3;
     }
     public void ToggleColourChangerUI(){
-        bool activate = activeToggle.isOn;
-        partsToMove.gameObject.SetActive(activate);
+        partsToMove.gameObject.SetActive(activeToggle.isOn);
     }
     public void ChangeCenterColour(){
         rayTracingMaster.centreMode = centreColourPicker.value;

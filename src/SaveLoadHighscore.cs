@@ -19,9 +19,7 @@ public static class SaveLoadHighscore
         string path = Application.persistentDataPath + pathEnd;
         if (File.Exists(path)){
             try {
-                HighscoreData data = JsonUtility.FromJson<HighscoreData>(File.ReadAllText(path));
-
-                return data;
+                return JsonUtility.FromJson<HighscoreData>(File.ReadAllText(path));
             }
             catch (System.ArgumentException){
                 Debug.LogError("Error: Save file could not be read in " + path);
