@@ -15,8 +15,8 @@ public class MoveCamera : MonoBehaviour
     private InputAction movementVertical, movementHorizontal, movementZoom, quality, menu, toggleUI, screenshot, OIOIOI, cameraDragPressed, blur;
     
     /// <summary>
-    /// Base chosen so that 100 log steps span a zoom factor of maxZoom; the zoom label therefore
-    /// reads about 0 at minZoom and about 100 at maxZoom.
+    /// Base chosen so that 100 log steps span a zoom factor of maxZoom; as the zoom label is measured
+    /// from minZoom, it reads 0 at minZoom and about 111 at maxZoom.
     /// </summary>
     private float zoomTextLogBase = Mathf.Pow((float) maxZoom, 0.01f);
     private double oldZoom;
